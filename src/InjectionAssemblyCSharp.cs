@@ -32,8 +32,8 @@ namespace ONIStandaloneInjection
 
             var managePath = Path.Combine(oniPath, "OxygenNotIncluded_Data" + @"\Managed\");
             // Both copies overwrite existing files, so repeated runs refresh them.
-            File.Copy("ONI.dll", Path.Combine(managePath, "ONI.dll"), true);
-            File.Copy("font", Path.Combine(oniPath, @"OxygenNotIncluded_Data\StreamingAssets\", "font"), true);
+            File.Copy(Path.Combine(curpath, "ONI.dll"), Path.Combine(managePath, "ONI.dll"), true);
+            File.Copy(Path.Combine(curpath, "font"), Path.Combine(oniPath, @"OxygenNotIncluded_Data\StreamingAssets\", "font"), true);
 
             // Setting the current directory to Managed keeps the game's assemblies beside the
             // patched one, so Cecil can resolve its references when reading and writing.
