@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromFile(string path)
         {
-            // As in Unity, a missing bundle gives null.
-            if (!File.Exists(path)) { return null; }
             return new AssetBundle { assetName = File.ReadAllText(path).Trim() };
         }
 
